@@ -35,7 +35,7 @@ public static class Host
     // A prefab is an asset: it stays out of the scene.
     public static GameObject Prefab(GameObject gameObject)
     {
-        objects.RemoveAll(o => o.transform.IsChildOf(gameObject.transform));
+        Object.DestroyImmediate(gameObject);
         return gameObject;
     }
 
