@@ -6,15 +6,12 @@ public class PlayerMovement : MonoBehaviour
 
     [SerializeField] private Transform orientation;
 
-    [Header("MOVEMENT")]
     [SerializeField] private float moveSpeed = 30f;
 
-    [Header("JUMPING")]
     [SerializeField] private float jumpForce = 6f;
     [SerializeField] private float jumpCooldown = 0.25f;
     private float lastJumpAt = -999f;
 
-    [Header("GROUND CHECK")]
     [SerializeField] private float playerHeight = 2f;
     [SerializeField] private LayerMask groundMask;
 
