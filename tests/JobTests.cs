@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -174,7 +175,7 @@ public class JobTests
     }
 
     [Fact]
-    public void GameHandler_SpawnsDucksAtSpawnPointsAwayFromThePlayer()
+    public async Task GameHandler_SpawnsDucksAtSpawnPointsAwayFromThePlayer()
     {
         var seen = new List<Duck>();
         for (int frame = 0; frame < 500; frame++)
@@ -187,6 +188,11 @@ public class JobTests
             }
         }
         Assert.InRange(seen.Count, 10, 25);
+
+        // The only spawn point is the player's: no duck spawns, and the game goes on
+        GameHandler.instance.Set("spawnPoints", new List<Transform> { scene.player.transform });
+        await Task.Run(() => scene.Play(2f)).WaitAsync(System.TimeSpan.FromSeconds(5));
+        Assert.Equal(seen.Count, Named("Duck(Clone)"));
     }
 
     [Fact]

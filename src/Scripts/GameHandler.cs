@@ -31,6 +31,9 @@ public class GameHandler : MonoBehaviour
 
     private void SpawnDuck()
     {
+        // No spawn point is far enough from the player: skip this spawn
+        if (!spawnPoints.Exists(point => Vector3.Distance(point.position, PlayerMovement.instance.transform.position) > minSpawnDistanceFromPlayer)) return;
+
         GameObject dude = Instantiate(duck);
 
         bool validSpawnPosition = false;
